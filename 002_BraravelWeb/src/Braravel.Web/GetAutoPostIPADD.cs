@@ -1,0 +1,61 @@
+using System;
+
+namespace Braravel.Web
+{
+    public class GetAutoPostIPADD
+    {
+        /// <summary>
+        /// 自动获取指定IP的地址 
+        /// </summary>
+        /// <param name="stringIP"> 需要查询的IP地址</param>
+        /// <returns>IP归属地</returns>
+        public static string GetIPADD(string stringIP)
+        {
+            try
+            {
+                System.Net.IPAddress V_Temp = System.Net.IPAddress.Parse(stringIP);
+                string PostURL = "http://tools.sampletools.example/IP/AutoQuery.aspx?IP=" + V_Temp + "";
+                System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(PostURL);
+                System.Net.WebResponse resp = req.GetResponse();
+                System.IO.Stream os = resp.GetResponseStream();
+                System.IO.StreamReader sr = new System.IO.StreamReader(os);
+                string RetVal = sr.ReadToEnd().ToString();
+                resp.Close();
+                req.Abort();
+                string SubStr = System.Text.RegularExpressions.Regex.Match(RetVal, @"<span id=\""Label1\"">.*</span>", System.Text.RegularExpressions.RegexOptions.Singleline).ToString();
+                string V_Temp1 = System.Text.RegularExpressions.Regex.Replace(SubStr, "<span id=\"Label1\">", "");
+                string V_Temp2 = System.Text.RegularExpressions.Regex.Replace(V_Temp1, "</span>", "");
+                return V_Temp2.Trim();
+            }
+            catch (System.Exception E)
+            {
+                return E.Message;
+            }
+        }
+        /// <summary>
+        /// 通过请求一个IP检查的返回页面取得IP
+        /// </summary>
+        /// <returns>错误信息或IP</returns>
+        public static string GetIPInfoFromQQ(string ReturnWhat)
+        {
+            try
+            {
+                string PostURL = "http://tools.sampletools.example/IP/GetIP.aspx";
+                System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(PostURL);
+
+                System.Net.WebResponse resp = req.GetResponse();
+                System.IO.Stream os = resp.GetResponseStream();
+                System.IO.StreamReader sr = new System.IO.StreamReader(os);
+                string RetVal = sr.ReadToEnd().ToString();
+                resp.Close();
+                req.Abort();
+                string IP = System.Text.RegularExpressions.Regex.Match(RetVal, @"(\d+)\.(\d+)\.(\d+)\.(\d+)", System.Text.RegularExpressions.RegexOptions.Singleline).ToString().Trim();
+                return IP;
+            }
+            catch (System.Exception E)
+            {
+                return E.Message;
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Windows.Forms;
+using Braravel.System.Info;
+namespace KTNetworkWatchdog
+{
+    /// <summary>
+    /// Program class for KTNetworkWatchdog
+    /// </summary>
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new TinyForm());
+        }
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Xml;
+
+namespace KTNetworkWatchdog
+{
+    class XML
+    {
+        public static string doGetReturnXML(string XML, string ReturnWhat)
+        {
+            string strBack = string.Empty;
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.LoadXml(XML);
+            XmlNodeList nodelist = doc.SelectNodes("gisbase");
+            foreach (XmlNode ns in nodelist)
+            {
+                foreach (XmlNode n in ns)
+                {
+                    foreach (XmlNode ms in n)
+                    {
+                        if (ms.Name == ReturnWhat.Trim().ToLower())
+                        {
+                            strBack = ms.InnerText.Trim();
+                        }
+                    }
+                }
+            }
+            return strBack;
+        }
+
+        public static bool doUpdateXML(string XMLPath, string sNode, string InnerText)
+        {
+            bool isSussec = false;
+            if (System.IO.File.Exists(XMLPath))
+            {
+                XmlDocument doc = new XmlDocument();
+                doc.XmlResolver = null;
+                doc.Load(XMLPath);
+                XmlNodeList nl = doc.SelectNodes("gisbase");
+                foreach (XmlNode ns in nl)
+                {
+                    foreach (XmlNode n in ns)
+                    {
+                        foreach (XmlNode ms in n)
+                        {
+                            if (ms.Name.ToLower() == sNode.ToLower())
+                            {
+                                ms.InnerText = InnerText;
+                            }
+                        }
+                    }
+                }
+                doc.Save(XMLPath);
+                isSussec = true;
+            }
+            return isSussec;
+        }
+
+        public static string doAnaKTSoapInfo(string XMLIN, string NodeName, string ElementName)
+        {
+            string strOUT = null;
+
+
+            XmlDocument xmldoc = new XmlDocument();
+            xmldoc.XmlResolver = null;
+            try
+            {
+                xmldoc.LoadXml(XMLIN);
+                strOUT = xmldoc.DocumentElement["soap:Body"]["" + NodeName + ""]["" + ElementName + ""].InnerText.Trim();
+            }
+            catch
+            {
+            }
+            return strOUT;
+        }
+        public static string doAnaKTSoapIntInfo(string XMLIN, string NodeName, string ElementName, int ReturnIndex)
+        {
+            string[] strArr = null;
+            string strOUT = null;
+            XmlDocument xmldoc = new XmlDocument();
+            xmldoc.XmlResolver = null;
+            try
+            {
+                xmldoc.LoadXml(XMLIN);
+                strOUT = xmldoc.DocumentElement["soap:Body"]["" + NodeName + ""]["" + ElementName + ""].InnerXml.ToString().Trim();
+                strOUT = strOUT.Replace("<int xmlns=\"http://public.isp.example/public\">", "");
+                strOUT = strOUT.Replace("</int>", ",");
+                try
+                {
+                    strArr = strOUT.Split(',');
+                    strOUT = strArr[ReturnIndex].ToString().Trim();
+                }
+                catch
+                {
+                }
+            }
+            catch
+            {
+            }
+            return strOUT;
+        }
+    }
+}

@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Xml;
+using System.Windows.Forms;
+using System.Diagnostics;
+
+namespace SoftUpdate
+{
+    class OpenForms
+    {/// <summary>
+        /// 浏览器打开需要重定位的网站（升级页面、建议首页、版本信息页
+        /// </summary>
+        /// <param name="PostURL">传来网址</param>
+        public static void OpenURL(string PostURL)
+        {
+            System.Diagnostics.Process.Start("IEXPLORE.EXE", PostURL);
+        }
+    }
+
+    class XML
+    {
+        /// <summary>
+        /// 读取XML文档的返回数据
+        /// </summary>
+        /// <param name="XMLPath">XML文档物理地址</param>
+        /// <param name="ReturnWhat">欲返回的数据参数</param>
+        /// <returns>返回一个文本形的数据值</returns>
+
+        public static string doGetReturnXML(string XMLPath, string ReturnWhat)
+        {
+            String returnWhat = string.Empty;
+
+            // 生成XmlDocument对象
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.XmlResolver = null;
+
+            // 打开文件
+            xmlDoc.Load(XMLPath);
+
+            // 获取节点列表
+            XmlNodeList nodeList = xmlDoc.SelectNodes("gisbase");
+
+            // 遍历所有子节点
+            foreach (XmlNode xn in nodeList)
+            {
+                foreach (XmlNode cld in xn)
+                {
+                    foreach (XmlNode cone in cld)
+                    {
+                        if (cone.Name == ReturnWhat.Trim().ToLower())
+                        {
+                            returnWhat = cone.InnerText.Trim();
+                        }
+                    }
+                }
+            }
+
+            //返回文档值
+            return returnWhat;
+        }
+
+        /// <summary>
+        /// 写入XML数据
+        /// </summary>
+        /// <param name="XMLPath">XML文档物理地址</param>
+        /// <param name="sNode">节点名</param>
+        /// <param name="InnerText">节点值</param>
+        public static bool doUpdateXML(string XMLPath, string sNode, string InnerText)
+        {
+            bool update = false;
+
+            if (File.Exists(XMLPath))
+            {
+                // 生成XmlDocument对象
+                XmlDocument xmlDoc = new XmlDocument();
+                xmlDoc.XmlResolver = null;
+                xmlDoc.Load(XMLPath);
+
+                // 获取节点列表
+                XmlNodeList nodeList = xmlDoc.SelectNodes("gisbase");
+
+                // 遍历所有子节点
+                foreach (XmlNode xn in nodeList)
+                {
+                    foreach (XmlNode cld in xn)
+                    {
+                        foreach (XmlNode cone in cld)
+                        {
+                            if (cone.Name.ToLower() == sNode.ToLower())
+                            {
+                                cone.InnerText = InnerText;
+                            }
+                        }
+                    }
+                }
+                xmlDoc.Save(XMLPath);
+                update = true;
+            }
+
+            return update;
+        }
+
+    }
+}

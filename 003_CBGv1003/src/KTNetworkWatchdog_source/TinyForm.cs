@@ -51,7 +51,7 @@ namespace KTNetworkWatchdog
             this.Location = new Point(Screen.PrimaryScreen.WorkingArea.Width - this.Width-15, 50);
             #endregion
             //检测远程服务器是否可用
-            GetCode.GetHttpStatueCode("http://10.200.255.0:8080/public/pub.asmx","CodeNum");
+            GetCode.GetHttpStatueCode(Settings.Default.service_check_url,"CodeNum");
 
             this.lblUserAccount.Visible = false;
             this.lblShowTotalFlu.Visible = false;

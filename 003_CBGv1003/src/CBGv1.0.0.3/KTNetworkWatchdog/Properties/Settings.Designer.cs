@@ -14,5 +14,14 @@ namespace KTNetworkWatchdog.Properties
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1/public/pub.asmx")]
+        public string service_check_url {
+            get {
+                return ((string)(this["service_check_url"]));
+            }
+        }
     }
 }

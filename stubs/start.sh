@@ -1,0 +1,24 @@
+#!/bin/bash
+# Starts a program of this repo with the stand-ins of stubs/ (README): maps the hard-coded host
+# names to 127.0.0.1 in /etc/hosts (once), starts the stand-in web server on port 80 unless one
+# answers there, puts stubs/ (cmd.exe, IEXPLORE.EXE) on PATH and runs the program under mono,
+# in xvfb-run when no DISPLAY is set.
+# Usage: stubs/start.sh [PROGRAM.exe [ARGS...]]   (default: KTNetworkWatchdog.exe)
+here=$(cd "$(dirname "$0")" && pwd)
+root=$(dirname "$here")
+bin=$root/003_CBGv1003/bin/Debug/net48
+[ -f "$bin/KTNetworkWatchdog.exe" ] || dotnet build "$root/KTNetworkWatchdog.slnx" || exit 1
+for h in go.softsite.example client.softsite.example tools.sampletools.example sms.api.bz blog.author.example; do
+    grep -qw "$h" /etc/hosts || echo "127.0.0.1 $h" >> /etc/hosts
+done
+if ! (exec 3<>/dev/tcp/127.0.0.1/80) 2>/dev/null; then
+    mono "$root/stubs/StubServer/bin/Debug/net48/StubServer.exe" 80 "$here/data" "$bin" &
+    server=$!
+    trap 'kill $server' EXIT
+    sleep 1
+fi
+export PATH=$here:$PATH
+program=${1:-$bin/KTNetworkWatchdog.exe}
+shift
+cd "$(dirname "$program")"
+if [ -n "$DISPLAY" ]; then mono "$program" "$@"; else xvfb-run -a mono "$program" "$@"; fi

@@ -1,0 +1,174 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using KTNetworkWatchdog.Properties;
+using Xunit;
+
+namespace KTNetworkWatchdog.Tests
+{
+    [Collection("UI")]
+    public class MonitorTests : IDisposable
+    {
+        readonly StandIn stand = new StandIn();
+
+        public void Dispose()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose();
+            stand.Dispose();
+        }
+
+        /// <summary>Writes the shipped Config.xml beside the program, pointed at the stand-in, with the given user.</summary>
+        string WriteConfig(string account, string q_password, string create_at)
+        {
+            string path = Path.Combine(Application.StartupPath, "Config.xml");
+            File.Copy(Path.Combine(StandIn.RepoDir, "003_CBGv1003/src/CBGv1.0.0.3/KTNetworkWatchdog/Config.xml"), path, true);
+            XML.doUpdateXML(path, "service_url", stand.Url + "/public/pub.asmx");
+            XML.doUpdateXML(path, "account", account);
+            XML.doUpdateXML(path, "q_password", q_password);
+            XML.doUpdateXML(path, "create_at", create_at);
+            GBC.staticNewVersionURL = stand.Url + "/Go.aspx?SID=62";
+            GBC.staticCountURL = stand.Url + "/Go.aspx?SID=65";
+            Settings.Default["service_check_url"] = stand.Url + "/public/pub.asmx";
+            return path;
+        }
+
+        TinyForm StartMonitor()
+        {
+            TinyForm form = new TinyForm();
+            form.Show();
+            StandIn.WaitFor(() => StandIn.Field<Label>(form, "lblShowTotalFlu").Visible);
+            return form;
+        }
+
+        [Fact]
+        public void Monitor_refreshes_the_auth_code_and_shows_this_months_flux()
+        {
+            WriteConfig("13800000001", "123456", "2000-01-01");
+            TinyForm form = StartMonitor();
+            Assert.Equal("25%", StandIn.Field<Label>(form, "lblShowTotalPercent").Text);
+            Assert.Equal("13800000001", StandIn.Field<Label>(form, "lblUserAccount").Text);
+            Assert.Equal("| 12.5 GB / 50 GB", StandIn.Field<Label>(form, "lblShowTotalFlu").Text);
+            Assert.Equal(12800, StandIn.Field<ProgressBar>(form, "pgbShowUserPercentage").Value);
+            Assert.Equal(Color.Black, StandIn.Field<Label>(form, "lblShowTotalPercent").ForeColor);
+            Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), XML.doGetReturnXML(File.ReadAllText(GBC.configXML), "create_at"));
+        }
+
+        [Fact]
+        public void Monitor_marks_a_stopped_account_and_a_passed_threshold_red()
+        {
+            string config = WriteConfig("13800000002", "654321", "2000-01-01");
+            XML.doUpdateXML(config, "user_set_total_flu", "9000");
+            TinyForm form = StartMonitor();
+            Assert.Equal("95%", StandIn.Field<Label>(form, "lblShowTotalPercent").Text);
+            Assert.Equal(Color.Red, StandIn.Field<Label>(form, "lblShowTotalPercent").ForeColor);
+            Assert.Equal(Color.Red, StandIn.Field<Label>(form, "lblUserAccount").ForeColor);
+        }
+
+        [Fact]
+        public void Hovering_shows_the_detail_panel_of_the_user()
+        {
+            WriteConfig("13800000001", "123456", "2000-01-01");
+            TinyForm form = StartMonitor();
+            StandIn.Call(form, "TinyForm_MouseHover");
+            DetailForm detail = Application.OpenForms.OfType<DetailForm>().Single();
+            Assert.Equal("姓名：张三", StandIn.Field<Label>(detail, "lblRealName").Text);
+            Assert.Equal("组别：30元包50G", StandIn.Field<Label>(detail, "lblGroup").Text);
+            Assert.Equal("剩余流量：38400 MB", StandIn.Field<Label>(detail, "lblRemainFlu").Text);
+            Assert.Equal("上行流量：3800 MB", StandIn.Field<Label>(detail, "lblUpFlu").Text);
+            Assert.Equal("在线MAC：00E04C112233", StandIn.Field<Label>(detail, "lblMAC").Text);
+            Assert.Equal("状态：正常开机", StandIn.Field<Label>(detail, "lblStatus").Text);
+            Assert.Equal(form.Top + form.Height - 2, detail.Top);
+        }
+
+        [Fact]
+        public void Without_a_query_password_the_user_registers_and_a_wrong_password_is_refused()
+        {
+            string config = WriteConfig("", "", "");
+            var messages = StandIn.AnswerMessageBoxes(DialogResult.OK);
+            TinyForm form = new TinyForm();
+            form.Show();
+            StandIn.WaitFor(() => Application.OpenForms.OfType<RegForm>().Any());
+            RegForm reg = Application.OpenForms.OfType<RegForm>().Single();
+            StandIn.Field<TextBox>(reg, "txtAccount").Text = "13800000001";
+            StandIn.Field<TextBox>(reg, "txtQPassword").Text = "wrong";
+            StandIn.Field<Button>(reg, "btnOK").PerformClick();
+            Assert.Contains("帐号或查询密码错误，无法获取授权码！", messages);
+            Assert.Equal("", XML.doGetReturnXML(File.ReadAllText(config), "q_password"));
+
+            StandIn.Field<TextBox>(reg, "txtQPassword").Text = "123456";
+            StandIn.Field<Button>(reg, "btnOK").PerformClick();
+            StandIn.WaitFor(() => StandIn.Field<Label>(form, "lblShowTotalFlu").Visible);
+            Assert.Equal("13800000001", StandIn.Field<Label>(form, "lblUserAccount").Text);
+            Assert.Equal("25%", StandIn.Field<Label>(form, "lblShowTotalPercent").Text);
+            Assert.Equal("123456", XML.doGetReturnXML(File.ReadAllText(config), "q_password"));
+        }
+
+        [Fact]
+        public void A_wrong_auth_code_gets_no_user_data()
+        {
+            GBC.service_url = stand.Url + "/public/pub.asmx";
+            GBC.account = "13800000001";
+            GBC.authcode = "0000000000000000";
+            Assert.Equal("", SoapAction.doGetUserInfoRegex(SoapAction.doGetUserInfoWeb(), "RealName"));
+            GBC.authcode = SoapAction.doGetPassportWeb("13800000001", "123456");
+            Assert.Equal("张三", SoapAction.doGetUserInfoRegex(SoapAction.doGetUserInfoWeb(), "RealName"));
+        }
+
+        [Fact]
+        public void Settings_change_opacity_and_the_red_threshold()
+        {
+            string config = WriteConfig("13800000001", "123456", "2000-01-01");
+            TinyForm form = StartMonitor();
+            StandIn.OnDialog<SettingForm>(s =>
+            {
+                StandIn.Field<NumericUpDown>(s, "numOpacity").Value = 50;
+                StandIn.Field<NumericUpDown>(s, "numTotalFlu").Value = 10000;
+                StandIn.Field<Button>(s, "btnOK").PerformClick();
+            });
+            StandIn.Call(form, "设置SToolStripMenuItem_Click");
+            StandIn.WaitFor(() => StandIn.Field<Label>(form, "lblShowTotalPercent").ForeColor == Color.Red);
+            Assert.Equal(0.5, form.Opacity, 2);
+            Assert.Equal("10000", XML.doGetReturnXML(File.ReadAllText(config), "user_set_total_flu"));
+        }
+
+        [Fact]
+        public void About_shows_the_name_and_version()
+        {
+            string version = null;
+            StandIn.OnDialog<AboutForm>(a => { version = StandIn.Field<Label>(a, "lblVersion").Text; a.Close(); });
+            StandIn.Call(new TinyForm(), "关于AToolStripMenuItem_Click");
+            Assert.Equal("版本：1.0.0.3", version);
+        }
+
+        [Fact]
+        public void Author_site_and_bug_report_open_their_urls_in_the_browser()
+        {
+            string log = Path.Combine(StandIn.TempDir(), "iexplore.log");
+            Environment.SetEnvironmentVariable("IEXPLORE_LOG", log);
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(StandIn.RepoDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            TinyForm form = new TinyForm();
+            StandIn.Call(form, "作者网站DToolStripMenuItem_Click");
+            StandIn.Call(form, "bUG反馈BToolStripMenuItem_Click");
+            StandIn.WaitFor(() => File.Exists(log) && File.ReadAllLines(log).Length == 2);
+            Assert.Equal(new[] { "http://blog.author.example", GBC.staticBUGURL }, File.ReadAllLines(log));
+        }
+
+        [Fact]
+        public void Close_icon_hides_the_window_the_menu_shows_it_and_refresh_reads_again()
+        {
+            string config = WriteConfig("13800000001", "123456", "2000-01-01");
+            TinyForm form = StartMonitor();
+            StandIn.Call(form, "picboxClose_Click");
+            Assert.False(form.Visible);
+            StandIn.Call(form, "显示悬浮窗WToolStripMenuItem_Click");
+            Assert.True(form.Visible);
+            XML.doUpdateXML(config, "user_set_total_flu", "100");
+            StandIn.Call(form, "picboxSetting_Click");
+            Assert.Equal("0%", StandIn.Field<Label>(form, "lblShowTotalPercent").Text);
+            StandIn.WaitFor(() => StandIn.Field<Label>(form, "lblShowTotalPercent").ForeColor == Color.Red);
+            Assert.Equal("25%", StandIn.Field<Label>(form, "lblShowTotalPercent").Text);
+        }
+    }
+}

@@ -18,7 +18,7 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/80) 2>/dev/null; then
     sleep 1
 fi
 export PATH=$here:$PATH
-program=${1:-$bin/KTNetworkWatchdog.exe}
+program=$(realpath "${1:-$bin/KTNetworkWatchdog.exe}")
 shift
 cd "$(dirname "$program")"
 if [ -n "$DISPLAY" ]; then mono "$program" "$@"; else xvfb-run -a mono "$program" "$@"; fi

@@ -1,6 +1,7 @@
 #!/bin/bash
 # Starts a program of this repo with the stand-ins of stubs/ (README): maps the hard-coded host
-# names to 127.0.0.1 in /etc/hosts (once), starts the stand-in web server on port 80 unless one
+# names to 127.0.0.1 in /etc/hosts (once), starts the stand-in web server on port 80 (it stays
+# running for the next start and for SoftUpdate.exe; stop it with pkill -f StubServer.exe) unless one
 # answers there, puts stubs/ (cmd.exe, IEXPLORE.EXE) on PATH and runs the program under mono,
 # in xvfb-run when no DISPLAY is set.
 # Usage: stubs/start.sh [PROGRAM.exe [ARGS...]]   (default: KTNetworkWatchdog.exe)
@@ -12,9 +13,9 @@ for h in go.softsite.example client.softsite.example tools.sampletools.example s
     grep -qw "$h" /etc/hosts || echo "127.0.0.1 $h" >> /etc/hosts
 done
 if ! (exec 3<>/dev/tcp/127.0.0.1/80) 2>/dev/null; then
-    mono "$root/stubs/StubServer/bin/Debug/net48/StubServer.exe" 80 "$here/data" "$bin" &
-    server=$!
-    trap 'kill $server' EXIT
+    files=$(mktemp -d)   # the soft site's download: a copy of the built program
+    cp "$bin/KTNetworkWatchdog.exe" "$files/"
+    mono "$root/stubs/StubServer/bin/Debug/net48/StubServer.exe" 80 "$here/data" "$files" &
     sleep 1
 fi
 export PATH=$here:$PATH

@@ -16,6 +16,7 @@ namespace KTNetworkWatchdog.Tests
         public void Dispose()
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose();
+            File.Delete(Path.Combine(Application.StartupPath, "Config.xml"));
             stand.Dispose();
         }
 

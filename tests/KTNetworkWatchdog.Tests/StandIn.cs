@@ -67,11 +67,14 @@ namespace KTNetworkWatchdog.Tests
             }
         }
 
-        /// <summary>Answers every message box that opens with the given button; returns their texts.</summary>
+        static System.Windows.Forms.Timer answering;
+
+        /// <summary>From now on answers every message box that opens with the given button; returns their texts.</summary>
         public static List<string> AnswerMessageBoxes(DialogResult answer)
         {
             List<string> texts = new List<string>();
-            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 100 };
+            if (answering != null) answering.Stop();
+            System.Windows.Forms.Timer t = answering = new System.Windows.Forms.Timer { Interval = 100 };
             t.Tick += delegate
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())

@@ -575,7 +575,7 @@ namespace KTNetworkWatchdog
         {
             try
             {
-                Process ps = Process.Start(Application.StartupPath + "\\SoftUpdate.exe");
+                Process ps = Process.Start(Path.Combine(Application.StartupPath, "SoftUpdate.exe"));
             }
             catch
             {

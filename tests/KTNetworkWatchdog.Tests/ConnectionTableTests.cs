@@ -33,7 +33,7 @@ namespace KTNetworkWatchdog.Tests
         static ListViewItem WaitForRow(Form form, Func<ListViewItem, bool> match)
         {
             ListView list = StandIn.Field<ListView>(form, "listView1");
-            StandIn.WaitFor(() => list.Items.Cast<ListViewItem>().Any(match));
+            StandIn.WaitFor(() => !StandIn.Field<System.Threading.Thread>(form, "Connection").IsAlive);
             return list.Items.Cast<ListViewItem>().First(match);
         }
 

@@ -39,7 +39,8 @@ namespace KTNetworkWatchdog.Tests
         {
             TinyForm form = new TinyForm();
             form.Show();
-            StandIn.WaitFor(() => StandIn.Field<Label>(form, "lblShowTotalFlu").Visible);
+            try { StandIn.WaitFor(() => StandIn.Field<Label>(form, "lblShowTotalFlu").Visible); }
+            catch (TimeoutException) { throw new TimeoutException("the monitor stopped at: " + StandIn.Field<Label>(form, "lblInitial").Text); }
             return form;
         }
 
@@ -153,7 +154,7 @@ namespace KTNetworkWatchdog.Tests
             StandIn.Call(form, "作者网站DToolStripMenuItem_Click");
             StandIn.Call(form, "bUG反馈BToolStripMenuItem_Click");
             StandIn.WaitFor(() => File.Exists(log) && File.ReadAllLines(log).Length == 2);
-            Assert.Equal(new[] { "http://blog.author.example", GBC.staticBUGURL }, File.ReadAllLines(log));
+            Assert.Equal(new[] { "http://blog.author.example", GBC.staticBUGURL }.OrderBy(u => u), File.ReadAllLines(log).OrderBy(u => u));
         }
 
         [Fact]

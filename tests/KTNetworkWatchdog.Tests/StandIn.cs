@@ -59,7 +59,8 @@ namespace KTNetworkWatchdog.Tests
         public static void WaitFor(Func<bool> condition, int ms = 20000)
         {
             DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (!condition())
+            Func<bool> holds = () => { try { return condition(); } catch (Exception) { return false; } }; // the form's own threads may be filling it
+            while (!holds())
             {
                 if (DateTime.Now > end) throw new TimeoutException();
                 Application.DoEvents();

@@ -120,7 +120,7 @@ namespace KTNetworkWatchdog.Tests
             Environment.SetEnvironmentVariable("IEXPLORE_LOG", log);
             Environment.SetEnvironmentVariable("PATH", Path.Combine(StandIn.RepoDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
             OpenForms.OpenURL("http://blog.author.example/about");
-            StandIn.WaitFor(() => File.Exists(log));
+            StandIn.WaitFor(() => File.Exists(log) && File.ReadAllText(log).EndsWith("\n"));
             Assert.Equal("http://blog.author.example/about", File.ReadAllText(log).Trim());
         }
     }

@@ -37,11 +37,18 @@ namespace KTNetworkWatchdog.Tests
 
         TinyForm StartMonitor()
         {
+            var messages = StandIn.AnswerMessageBoxes(DialogResult.OK);
             TinyForm form = new TinyForm();
             form.Show();
             try { StandIn.WaitFor(() => StandIn.Field<Label>(form, "lblShowTotalFlu").Visible); }
-            catch (TimeoutException) { throw new TimeoutException("the monitor stopped at: " + StandIn.Field<Label>(form, "lblInitial").Text); }
+            catch (TimeoutException) { throw new TimeoutException("the monitor stopped at: " + StandIn.Field<Label>(form, "lblInitial").Text + " " + string.Join(" ", messages)); }
             return form;
+        }
+
+        /// <summary>Waits for a re-read that ends with the percent in red (the account label shows last).</summary>
+        static void WaitForRedPercent(TinyForm form)
+        {
+            StandIn.WaitFor(() => StandIn.Field<Label>(form, "lblShowTotalPercent").ForeColor == Color.Red && StandIn.Field<Label>(form, "lblShowTotalFlu").Visible);
         }
 
         [Fact]
@@ -130,7 +137,7 @@ namespace KTNetworkWatchdog.Tests
                 StandIn.Field<Button>(s, "btnOK").PerformClick();
             });
             StandIn.Call(form, "设置SToolStripMenuItem_Click");
-            StandIn.WaitFor(() => StandIn.Field<Label>(form, "lblShowTotalPercent").ForeColor == Color.Red);
+            WaitForRedPercent(form);
             Assert.Equal(0.5, form.Opacity, 2);
             Assert.Equal("10000", XML.doGetReturnXML(File.ReadAllText(config), "user_set_total_flu"));
         }
@@ -169,7 +176,7 @@ namespace KTNetworkWatchdog.Tests
             XML.doUpdateXML(config, "user_set_total_flu", "100");
             StandIn.Call(form, "picboxSetting_Click");
             Assert.Equal("0%", StandIn.Field<Label>(form, "lblShowTotalPercent").Text);
-            StandIn.WaitFor(() => StandIn.Field<Label>(form, "lblShowTotalPercent").ForeColor == Color.Red);
+            WaitForRedPercent(form);
             Assert.Equal("25%", StandIn.Field<Label>(form, "lblShowTotalPercent").Text);
         }
     }

@@ -17,13 +17,18 @@ namespace KTNetworkWatchdog.Tests
     {
         public readonly string Url, DataDir, FilesDir;
         readonly StubServer.Server server;
+        static readonly HashSet<int> usedPorts = new HashSet<int>();
 
         public StandIn()
         {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            int port;
+            do
+            {
+                TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+                l.Start();
+                port = ((IPEndPoint)l.LocalEndpoint).Port;
+                l.Stop();
+            } while (!usedPorts.Add(port)); // a port once listened on is never reused in a run
             DataDir = TempDir();
             FilesDir = TempDir();
             foreach (string f in Directory.GetFiles(Path.Combine(RepoDir, "stubs", "data")))

@@ -79,7 +79,7 @@ namespace KTNetworkWatchdog.Tests
 
             Assert.StartsWith("升级失败：", messages.Single());
             Assert.Equal("1.0.0.3", XML.doGetReturnXML(File.ReadAllText(config), "app_version"));
-            StandIn.WaitFor(() => File.Exists(log));
+            StandIn.WaitFor(() => File.Exists(log) && File.ReadAllText(log).EndsWith("\n"));
             Assert.Equal(SoftUpdate.Data.staticBUGURL, File.ReadAllText(log).Trim());
         }
     }

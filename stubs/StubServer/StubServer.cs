@@ -61,8 +61,8 @@ namespace StubServer
         void Handle(HttpListenerContext ctx)
         {
             HttpListenerRequest req = ctx.Request;
-            string body = new StreamReader(req.InputStream, Encoding.UTF8).ReadToEnd();
             string path = req.Url.AbsolutePath.ToLowerInvariant();
+            string body = new StreamReader(req.InputStream, Encoding.GetEncoding(path == "/fetion.php" ? "GBK" : "utf-8")).ReadToEnd();
             int status = 200;
             string type = "text/html; charset=utf-8";
             byte[] data = null;
@@ -133,7 +133,7 @@ namespace StubServer
             }
             catch (Exception ex)
             {
-                status = 500;
+                status = ex is FileNotFoundException ? 404 : 500;
                 text = ex.Message;
                 data = null;
             }

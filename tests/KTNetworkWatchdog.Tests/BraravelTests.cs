@@ -108,9 +108,9 @@ namespace KTNetworkWatchdog.Tests
         public void Fetion_sends_with_the_right_password_only()
         {
             WebRequest.DefaultWebProxy = new WebProxy(stand.Url);
-            Assert.Equal("发送成功", SendFetion.DoSend("13800000001", "fetion123", "13800000002", "hello"));
+            Assert.Equal("发送成功", SendFetion.DoSend("13800000001", "fetion123", "13800000002", "本月流量已用25%"));
             Assert.Equal("发送失败：飞信帐号或密码错误", SendFetion.DoSend("13800000001", "nope", "13800000002", "again"));
-            Assert.EndsWith("|13800000001|13800000002|hello\n", File.ReadAllText(Path.Combine(stand.DataDir, "fetion_outbox.txt")));
+            Assert.EndsWith("|13800000001|13800000002|本月流量已用25%\n", File.ReadAllText(Path.Combine(stand.DataDir, "fetion_outbox.txt")));
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace Braravel.Web
             {
                 System.Text.Encoding encoding = System.Text.Encoding.GetEncoding("GBK");
                 string postData = "username=" + Cellphone.Trim() + "&password=" + Pass.Trim() + "&sendto=" + ToNum.Trim() + "&message=" + Content.Trim() + "";
-                byte[] B = System.Text.Encoding.ASCII.GetBytes(postData);
+                byte[] B = encoding.GetBytes(postData);
                 System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://sms.api.bz/fetion.php");
                 req.Method = "POST";
                 req.ContentType = "application/x-www-form-urlencoded";

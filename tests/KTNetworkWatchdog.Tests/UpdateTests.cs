@@ -63,21 +63,25 @@ namespace KTNetworkWatchdog.Tests
         }
 
         [Fact]
-        public void SoftUpdate_reports_a_failed_download_and_opens_the_bug_page()
+        public void SoftUpdate_reports_a_failed_download_keeps_the_old_program_and_opens_the_bug_page()
         {
             string log = Path.Combine(StandIn.TempDir(), "iexplore.log");
             Environment.SetEnvironmentVariable("IEXPLORE_LOG", log);
             Environment.SetEnvironmentVariable("PATH", Path.Combine(StandIn.RepoDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
             string config = Path.Combine(Application.StartupPath, "Config.xml");
             File.Copy(Path.Combine(StandIn.RepoDir, "003_CBGv1003/src/CBGv1.0.0.3/KTNetworkWatchdog/Config.xml"), config, true);
-            XML.doUpdateXML(config, "soft_exe_name", "NoSuchProgram");
+            string program = Path.Combine(Application.StartupPath, "KTNetworkWatchdog.exe");
+            byte[] old = File.ReadAllBytes(program);
             SetReleaseVersion("1.0.0.4");
+            string release = Path.Combine(stand.DataDir, "release.txt");
+            File.WriteAllText(release, File.ReadAllText(release).Replace("file=KTNetworkWatchdog.exe", "file=Missing.exe"));
             WebRequest.DefaultWebProxy = new WebProxy(stand.Url);
             var messages = StandIn.AnswerMessageBoxes(DialogResult.OK);
 
             typeof(SoftUpdate.Data).Assembly.GetType("SoftUpdate.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 
             Assert.StartsWith("升级失败：", messages.Single());
+            Assert.Equal(old, File.ReadAllBytes(program));
             Assert.Equal("1.0.0.3", XML.doGetReturnXML(File.ReadAllText(config), "app_version"));
             StandIn.WaitFor(() => File.Exists(log) && File.ReadAllText(log).EndsWith("\n"));
             Assert.Equal(SoftUpdate.Data.staticBUGURL, File.ReadAllText(log).Trim());

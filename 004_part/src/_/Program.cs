@@ -33,7 +33,10 @@ namespace SoftUpdate
                 }
 
                 string exePath = Path.Combine(Application.StartupPath, Data.objectsoftexename + ".exe");
-                new WebClient().DownloadFile(Data.NowDownURL == "" ? Data.staticDownbaseURL : Data.NowDownURL, exePath);
+                //先下载到旁边的文件，下载成功后才覆盖旧版
+                new WebClient().DownloadFile(Data.NowDownURL == "" ? Data.staticDownbaseURL : Data.NowDownURL, exePath + ".new");
+                File.WriteAllBytes(exePath, File.ReadAllBytes(exePath + ".new"));
+                File.Delete(exePath + ".new");
                 XML.doUpdateXML(Data.configXML, "app_version", Data.staticRemoteVersion);
                 Process.Start(exePath);
             }

@@ -8,7 +8,8 @@
 here=$(cd "$(dirname "$0")" && pwd)
 root=$(dirname "$here")
 bin=$root/003_CBGv1003/bin/Debug/net48
-[ -f "$bin/KTNetworkWatchdog.exe" ] || dotnet build "$root/KTNetworkWatchdog.slnx" || exit 1
+program=${1:-$bin/KTNetworkWatchdog.exe}
+[ -f "$bin/KTNetworkWatchdog.exe" ] && [ -f "$program" ] || dotnet build "$root/KTNetworkWatchdog.slnx" || exit 1
 for h in go.softsite.example client.softsite.example tools.sampletools.example sms.api.bz blog.author.example; do
     grep -qw "$h" /etc/hosts || echo "127.0.0.1 $h" >> /etc/hosts
 done
@@ -16,10 +17,10 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/80) 2>/dev/null; then
     files=$(mktemp -d)   # the soft site's download: a copy of the built program
     cp "$bin/KTNetworkWatchdog.exe" "$files/"
     mono "$root/stubs/StubServer/bin/Debug/net48/StubServer.exe" 80 "$here/data" "$files" &
-    sleep 1
+    for i in $(seq 100); do (exec 3<>/dev/tcp/127.0.0.1/80) 2>/dev/null && break; sleep 0.2; done
 fi
 export PATH=$here:$PATH
-program=$(realpath "${1:-$bin/KTNetworkWatchdog.exe}")
+program=$(realpath "$program")
 shift
 cd "$(dirname "$program")"
 if [ -n "$DISPLAY" ]; then mono "$program" "$@"; else xvfb-run -a mono "$program" "$@"; fi

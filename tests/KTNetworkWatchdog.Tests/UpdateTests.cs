@@ -19,6 +19,7 @@ namespace KTNetworkWatchdog.Tests
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose();
             WebRequest.DefaultWebProxy = null;
             File.Delete(Path.Combine(Application.StartupPath, "Config.xml"));
+            File.Delete(Path.Combine(Application.StartupPath, "KTNetworkWatchdog.exe"));
             stand.Dispose();
         }
 
@@ -71,6 +72,7 @@ namespace KTNetworkWatchdog.Tests
             string config = Path.Combine(Application.StartupPath, "Config.xml");
             File.Copy(Path.Combine(StandIn.RepoDir, "003_CBGv1003/src/CBGv1.0.0.3/KTNetworkWatchdog/Config.xml"), config, true);
             string program = Path.Combine(Application.StartupPath, "KTNetworkWatchdog.exe");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "KTNetworkWatchdog.exe"), program, true);
             byte[] old = File.ReadAllBytes(program);
             SetReleaseVersion("1.0.0.4");
             string release = Path.Combine(stand.DataDir, "release.txt");

@@ -109,7 +109,7 @@ namespace StubServer
                 else if (path == "/fetion.php")
                 {
                     type = "text/plain; charset=utf-8";
-                    text = Fetion(HttpUtility.ParseQueryString(body));
+                    text = Fetion(HttpUtility.ParseQueryString(body, Encoding.GetEncoding("GBK")));
                 }
                 else if (path == "/echo")
                 {
@@ -121,7 +121,7 @@ namespace StubServer
                 {
                     string charset = req.QueryString["charset"] ?? "utf-8";
                     type = "text/html";
-                    data = Encoding.GetEncoding(charset).GetBytes("<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=" + charset + "\"><title>"
+                    data = Encoding.GetEncoding(charset).GetBytes("<html><head>" + (req.QueryString["meta"] ?? "<meta http-equiv=\"Content-Type\" content=\"text/html; charset=" + charset + "\">") + "<title>"
                         + req.QueryString["title"] + "</title></head><body><p>" + req.QueryString["title"] + "</p><a href=\"/page?title=next\">下一页</a></body></html>");
                     text = null;
                 }

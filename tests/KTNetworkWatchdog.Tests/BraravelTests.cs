@@ -69,8 +69,14 @@ namespace KTNetworkWatchdog.Tests
         [Fact]
         public void GetHtmlCode_decodes_by_the_pages_meta_charset()
         {
-            string html = GetCode.GetHtmlCode(stand.Url + "/page?charset=gb2312&title=" + Uri.EscapeDataString("流量"), "");
-            Assert.Contains("<title>流量</title>", html);
+            string page = stand.Url + "/page?title=" + Uri.EscapeDataString("流量");
+            foreach (Func<string, string, string> get in new Func<string, string, string>[] { GetCode.GetHtmlCode, SoftUpdate.GetCode.GetHtmlCode })
+            {
+                Assert.Contains("<title>流量</title>", get(page + "&charset=gb2312", ""));
+                Assert.Contains("<title>流量</title>", get(page + "&charset=gb2312&meta=" + Uri.EscapeDataString("<meta charset=\"gb2312\">"), ""));
+                // a name the runtime does not know: the page stays in the default encoding
+                Assert.Contains("<title>流量</title>", get(page + "&meta=" + Uri.EscapeDataString("<meta charset=\"utf8\">"), ""));
+            }
         }
 
         [Fact]
@@ -78,7 +84,8 @@ namespace KTNetworkWatchdog.Tests
         {
             Assert.Equal("200", GetCode.GetHttpStatueCode(stand.Url + "/page?title=a", "CodeNum"));
             Assert.Equal("OK", GetCode.GetHttpStatueCode(stand.Url + "/page?title=a", "CodeDes"));
-            Assert.Throws<WebException>(() => GetCode.GetHttpStatueCode(stand.Url + "/missing", "CodeNum"));
+            Assert.Equal("404", GetCode.GetHttpStatueCode(stand.Url + "/missing", "CodeNum"));
+            Assert.Throws<WebException>(() => GetCode.GetHttpStatueCode("http://127.0.0.1:1/", "CodeNum"));
             Assert.True(GetCode.isHTTPAvaliable(stand.Url + "/page?title=a"));
             Assert.False(GetCode.isHTTPAvaliable(stand.Url + "/public/pub.asmx"));
         }
@@ -86,12 +93,13 @@ namespace KTNetworkWatchdog.Tests
         [Fact]
         public void POST_and_SOAP_answer_the_servers_text_or_the_error_text()
         {
-            Assert.Equal("POST a=1&b=2", GetCode.POSTMethodData(stand.Url + "/echo", "a=1&b=2"));
+            Assert.Equal("POST a=1&b=流量", GetCode.POSTMethodData(stand.Url + "/echo", "a=1&b=流量"));
             Assert.Contains("404", GetCode.POSTMethodData(stand.Url + "/missing", "a=1"));
             string soap = "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><GetPassport xmlns=\"http://public.isp.example/public\"><Account>13800000002</Account><Password>654321</Password></GetPassport></soap:Body></soap:Envelope>";
             string answer = GetCode.SoapCallWebService(stand.Url + "/public/pub.asmx", "http://public.isp.example/public/GetPassport", soap);
             Assert.Matches("<GetPassportResult>[0-9A-F]{16}</GetPassportResult>", answer);
             Assert.Contains("(500)", GetCode.SoapCallWebService(stand.Url + "/public/pub.asmx", "x", "not xml"));
+            Assert.Contains("<查询流量Response", GetCode.SoapCallWebService(stand.Url + "/public/pub.asmx", "x", soap.Replace("GetPassport", "查询流量")));
         }
 
         [Fact]
@@ -110,7 +118,11 @@ namespace KTNetworkWatchdog.Tests
             WebRequest.DefaultWebProxy = new WebProxy(stand.Url);
             Assert.Equal("发送成功", SendFetion.DoSend("13800000001", "fetion123", "13800000002", "本月流量已用25%"));
             Assert.Equal("发送失败：飞信帐号或密码错误", SendFetion.DoSend("13800000001", "nope", "13800000002", "again"));
-            Assert.EndsWith("|13800000001|13800000002|本月流量已用25%\n", File.ReadAllText(Path.Combine(stand.DataDir, "fetion_outbox.txt")));
+            // the third send on the same host also shows that the earlier answers were closed
+            Assert.Equal("发送成功", SendFetion.DoSend("13800000001", "fetion123", "13800000002", "A&B=1+1 100%"));
+            string[] outbox = File.ReadAllLines(Path.Combine(stand.DataDir, "fetion_outbox.txt"));
+            Assert.EndsWith("|13800000001|13800000002|本月流量已用25%", outbox[0]);
+            Assert.EndsWith("|13800000001|13800000002|A&B=1+1 100%", outbox[1]);
         }
 
         [Fact]

@@ -15,7 +15,7 @@ namespace Braravel.Web
         /// <returns>网页源代码</returns>
         public static string GetHtmlCode(string url, string charSet)
         {
-            if (!url.StartsWith("http://"))
+            if (!url.StartsWith("http://") && !url.StartsWith("https://"))
             {
                 url = "http://" + url + "";
             }
@@ -25,7 +25,7 @@ namespace Braravel.Web
             string pageHtml;
             pageHtml = System.Text.Encoding.Default.GetString(pageData);
             //通过网页头部获取编码
-            System.Text.RegularExpressions.Match meta = System.Text.RegularExpressions.Regex.Match(pageHtml, "<meta([^<]*)charset=([^<]*)\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
+            System.Text.RegularExpressions.Match meta = System.Text.RegularExpressions.Regex.Match(pageHtml, "<meta([^<]*)charset=\"?([^<\"]*)\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
             string c = meta.Groups[2].Value;
             if (c == null || c == "")
             {
@@ -36,9 +36,16 @@ namespace Braravel.Web
             {
                 charSet = c;
             }
-            if (charSet != null && charSet != "" && System.Text.Encoding.GetEncoding(charSet) != System.Text.Encoding.Default)
+            try
             {
-                pageHtml = System.Text.Encoding.GetEncoding(charSet).GetString(pageData);
+                if (charSet != null && charSet != "" && System.Text.Encoding.GetEncoding(charSet) != System.Text.Encoding.Default)
+                {
+                    pageHtml = System.Text.Encoding.GetEncoding(charSet).GetString(pageData);
+                }
+            }
+            catch
+            {
+                //运行环境不认识的编码，保留默认编码的文本
             }
             return pageHtml;
         }
@@ -55,7 +62,16 @@ namespace Braravel.Web
             System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.WebRequest.CreateDefault(new System.Uri(URL));
            //设置请求超时时间
             req.Timeout = 5000;
-            System.Net.HttpWebResponse res = (System.Net.HttpWebResponse)req.GetResponse();
+            System.Net.HttpWebResponse res;
+            try
+            {
+                res = (System.Net.HttpWebResponse)req.GetResponse();
+            }
+            catch (System.Net.WebException ex) when (ex.Response != null)
+            {
+                //4xx、5xx 也返回服务器的状态码
+                res = (System.Net.HttpWebResponse)ex.Response;
+            }
             string StatusCode = null;
             switch (ReturnWhat)
             {
@@ -115,7 +131,7 @@ namespace Braravel.Web
             try
             {
                 System.Text.Encoding encoding = System.Text.Encoding.GetEncoding("utf-8");
-                byte[] Bdata = System.Text.Encoding.ASCII.GetBytes(Param);
+                byte[] Bdata = encoding.GetBytes(Param);
                 req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(URL);
 
                 req.Method = "POST";
@@ -207,7 +223,7 @@ namespace Braravel.Web
             try
             {
                 System.Text.Encoding encoding = System.Text.Encoding.GetEncoding("utf-8");
-                byte[] Bdata = System.Text.Encoding.ASCII.GetBytes(XML);
+                byte[] Bdata = encoding.GetBytes(XML);
                 req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(URL);
 
                 req.UserAgent = "MapSite.COM_SampleTools.NET_POST_Agent/0.0.0.1(admin@mapsite.example)";

@@ -18,7 +18,7 @@ namespace Braravel.Web
             try
             {
                 System.Text.Encoding encoding = System.Text.Encoding.GetEncoding("GBK");
-                string postData = "username=" + Cellphone.Trim() + "&password=" + Pass.Trim() + "&sendto=" + ToNum.Trim() + "&message=" + Content.Trim() + "";
+                string postData = "username=" + System.Web.HttpUtility.UrlEncode(Cellphone.Trim(), encoding) + "&password=" + System.Web.HttpUtility.UrlEncode(Pass.Trim(), encoding) + "&sendto=" + System.Web.HttpUtility.UrlEncode(ToNum.Trim(), encoding) + "&message=" + System.Web.HttpUtility.UrlEncode(Content.Trim(), encoding) + "";
                 byte[] B = encoding.GetBytes(postData);
                 System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://sms.api.bz/fetion.php");
                 req.Method = "POST";
@@ -29,10 +29,12 @@ namespace Braravel.Web
                 {
                     os.Write(B, 0, B.Length);
                 }
-                System.Net.WebResponse resp = req.GetResponse();
-                System.IO.Stream os1 = resp.GetResponseStream();
-                System.IO.StreamReader sr = new System.IO.StreamReader(os1);
-                RetVal = sr.ReadToEnd().ToString();
+                using (System.Net.WebResponse resp = req.GetResponse())
+                using (System.IO.Stream os1 = resp.GetResponseStream())
+                using (System.IO.StreamReader sr = new System.IO.StreamReader(os1))
+                {
+                    RetVal = sr.ReadToEnd().ToString();
+                }
             }
             catch (System.Exception E)
             {

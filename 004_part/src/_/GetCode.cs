@@ -15,7 +15,7 @@ namespace SoftUpdate
         /// </summary>
         public static string GetHtmlCode(string url, string charSet)
         {
-            if (!url.StartsWith("http://"))
+            if (!url.StartsWith("http://") && !url.StartsWith("https://"))
             {
                 url = "http://" + url + "";
             }
@@ -25,7 +25,7 @@ namespace SoftUpdate
             byte[] bytes = wc.DownloadData(url);
             string strHTML = Encoding.Default.GetString(bytes);
 
-            Regex reg_code = new Regex("<meta([^<]*)charset=([^<]*)\"", RegexOptions.Multiline | RegexOptions.IgnoreCase);
+            Regex reg_code = new Regex("<meta([^<]*)charset=\"?([^<\"]*)\"", RegexOptions.Multiline | RegexOptions.IgnoreCase);
             Match match_code = reg_code.Match(strHTML);
             string document_code = match_code.Groups[2].Value;
             if (document_code == null || document_code == "")
@@ -34,8 +34,12 @@ namespace SoftUpdate
             if (charSet == null || charSet == "")//首先检查自定义的charSet为空，则把自动获取的文档编码作为文本解码方式
                 charSet = document_code;
 
-            if (charSet != null && charSet != "" && Encoding.GetEncoding(charSet) != Encoding.Default)//检查编码方式是否存在
-                strHTML = Encoding.GetEncoding(charSet).GetString(bytes);
+            try
+            {
+                if (charSet != null && charSet != "" && Encoding.GetEncoding(charSet) != Encoding.Default)//检查编码方式是否存在
+                    strHTML = Encoding.GetEncoding(charSet).GetString(bytes);
+            }
+            catch { }//编码方式不存在时，保留默认编码的文本
 
 
             return strHTML;

@@ -121,8 +121,8 @@ namespace KTNetworkWatchdog.Tests
             // the third send on the same host also shows that the earlier answers were closed
             Assert.Equal("发送成功", SendFetion.DoSend("13800000001", "fetion123", "13800000002", "A&B=1+1 100%"));
             string[] outbox = File.ReadAllLines(Path.Combine(stand.DataDir, "fetion_outbox.txt"));
-            Assert.EndsWith("|13800000001|13800000002|本月流量已用25%", outbox[0]);
-            Assert.EndsWith("|13800000001|13800000002|A&B=1+1 100%", outbox[1]);
+            Assert.EndsWith("|13800000001|13800000002|本月流量已用25%", outbox[outbox.Length - 2]);
+            Assert.EndsWith("|13800000001|13800000002|A&B=1+1 100%", outbox[outbox.Length - 1]);
         }
 
         [Fact]

@@ -34,6 +34,7 @@ namespace KTNetworkWatchdog.Tests
         {
             ListView list = StandIn.Field<ListView>(form, "listView1");
             StandIn.WaitFor(() => !StandIn.Field<System.Threading.Thread>(form, "Connection").IsAlive);
+            Assert.Equal(list.Items.Count, list.Items.Cast<ListViewItem>().Select(r => string.Join("|", Cells(r))).Distinct().Count()); // no row twice
             return list.Items.Cast<ListViewItem>().First(match);
         }
 
@@ -51,6 +52,7 @@ namespace KTNetworkWatchdog.Tests
                 string local = "127.0.0.1:" + ((IPEndPoint)udp.Client.LocalEndPoint).Port;
                 UDPForm form = new UDPForm();
                 form.Show();
+                StandIn.Call(form, "btnRefresh_Click"); // while the first fill still runs
                 ListViewItem row = WaitForRow(form, r => r.SubItems[3].Text == local);
                 Assert.Equal(new[] { "UDP", me.Id.ToString(), me.ProcessName, local, "--", "--", "--" }, Cells(row));
 
@@ -73,6 +75,7 @@ namespace KTNetworkWatchdog.Tests
                 string local = client.Client.LocalEndPoint.ToString(), remote = client.Client.RemoteEndPoint.ToString();
                 TCPForm form = new TCPForm();
                 form.Show();
+                StandIn.Call(form, "btnRefresh_Click"); // while the first fill still runs
                 ListViewItem row = WaitForRow(form, r => r.SubItems[3].Text == local);
                 Assert.Equal(new[] { "TCP", me.Id.ToString(), me.ProcessName, local, remote, "本机地址", "ESTABLISHED" }, Cells(row));
             }

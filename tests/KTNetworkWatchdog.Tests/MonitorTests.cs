@@ -65,6 +65,38 @@ namespace KTNetworkWatchdog.Tests
         }
 
         [Fact]
+        public void Monitor_goes_on_when_the_soft_site_and_the_check_address_do_not_answer()
+        {
+            WriteConfig("13800000001", "123456", "2000-01-01");
+            GBC.staticNewVersionURL = "http://127.0.0.1:1/Go.aspx?SID=62";
+            Settings.Default["service_check_url"] = "http://127.0.0.1:1/public/pub.asmx";
+            Assert.Equal("25%", StandIn.Field<Label>(StartMonitor(), "lblShowTotalPercent").Text);
+        }
+
+        [Fact]
+        public void Monitor_shows_a_month_over_its_quota_with_a_full_bar()
+        {
+            string accounts = Path.Combine(stand.DataDir, "accounts.txt");
+            File.WriteAllText(accounts, File.ReadAllText(accounts).Replace("|51200|12800|", "|51200|61440|"));
+            WriteConfig("13800000001", "123456", "2000-01-01");
+            TinyForm form = StartMonitor();
+            Assert.Equal("120%", StandIn.Field<Label>(form, "lblShowTotalPercent").Text);
+            Assert.Equal(51200, StandIn.Field<ProgressBar>(form, "pgbShowUserPercentage").Value);
+        }
+
+        [Fact]
+        public void An_account_and_query_password_with_XML_markup_reach_the_service_as_typed()
+        {
+            File.AppendAllText(Path.Combine(stand.DataDir, "accounts.txt"), "wang&wu|a<b>&c|王五|10元包10G|1.00 元|0.0050|10.248.10.23|00E04C778899|true|10240|2048|1024\n");
+            GBC.service_url = stand.Url + "/public/pub.asmx";
+            Assert.Matches("^[0-9A-F]{16}$", SoapAction.doGetPassportWeb("wang&wu", "a<b>&c"));
+            WriteConfig("wang&wu", "a<b>&c", "2000-01-01");
+            TinyForm form = StartMonitor();
+            Assert.Equal("20%", StandIn.Field<Label>(form, "lblShowTotalPercent").Text);
+            Assert.Equal("wang&wu", StandIn.Field<Label>(form, "lblUserAccount").Text);
+        }
+
+        [Fact]
         public void Monitor_marks_a_stopped_account_and_a_passed_threshold_red()
         {
             string config = WriteConfig("13800000002", "654321", "2000-01-01");

@@ -51,7 +51,11 @@ namespace KTNetworkWatchdog
             this.Location = new Point(Screen.PrimaryScreen.WorkingArea.Width - this.Width-15, 50);
             #endregion
             //检测远程服务器是否可用
-            GetCode.GetHttpStatueCode(Settings.Default.service_check_url,"CodeNum");
+            try
+            {
+                GetCode.GetHttpStatueCode(Settings.Default.service_check_url,"CodeNum");
+            }
+            catch { }//不可用时由 doCheckRemoteServer200 提示
 
             this.lblUserAccount.Visible = false;
             this.lblShowTotalFlu.Visible = false;
@@ -179,7 +183,7 @@ namespace KTNetworkWatchdog
                 Thread.Sleep(500);
 
                 #region 
-                soapXml = "<soap:Envelope xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><GetPassport xmlns=\"http://public.isp.example/public\"><Account>" + GBC.account + "</Account> <Password>" + GBC.q_password + "</Password> <Flag>true</Flag> <Errmessage>string</Errmessage><URL></URL></GetPassport></soap:Body></soap:Envelope>";
+                soapXml = "<soap:Envelope xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><GetPassport xmlns=\"http://public.isp.example/public\"><Account>" + System.Security.SecurityElement.Escape(GBC.account) + "</Account> <Password>" + System.Security.SecurityElement.Escape(GBC.q_password) + "</Password> <Flag>true</Flag> <Errmessage>string</Errmessage><URL></URL></GetPassport></soap:Body></soap:Envelope>";
                 #endregion
 
                 //得到soap返回的用户状态
@@ -297,7 +301,7 @@ namespace KTNetworkWatchdog
             try
             {
                 #region 获取流量使用信息
-                    soapXmlFlu = "<soap:Envelope xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><CurrentMonthFlux xmlns=\"http://public.isp.example/public\"><Account>" + GBC.account + "</Account> <AuthCode>" + GBC.authcode + "</AuthCode> <Flag>true</Flag> <Errmessage>string</Errmessage></CurrentMonthFlux></soap:Body></soap:Envelope>";
+                    soapXmlFlu = "<soap:Envelope xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><CurrentMonthFlux xmlns=\"http://public.isp.example/public\"><Account>" + System.Security.SecurityElement.Escape(GBC.account) + "</Account> <AuthCode>" + GBC.authcode + "</AuthCode> <Flag>true</Flag> <Errmessage>string</Errmessage></CurrentMonthFlux></soap:Body></soap:Envelope>";
                 #endregion
                 Thread.Sleep(200);
 
@@ -376,7 +380,7 @@ namespace KTNetworkWatchdog
 
                 this.pgbShowUserPercentage.Maximum = int.Parse(GBC.user_max_flu);
                 this.pgbShowUserPercentage.Minimum = 0;
-                this.pgbShowUserPercentage.Value = int.Parse(GBC.user_flu);
+                this.pgbShowUserPercentage.Value = Math.Min(int.Parse(GBC.user_flu), this.pgbShowUserPercentage.Maximum);//超出月度流量时进度条满格
             }
             catch (Exception ex)
             {
@@ -567,7 +571,13 @@ namespace KTNetworkWatchdog
                 }
 
             }
-            catch { }
+            catch
+            {
+                //无法获取服务器版本时，继续读取配置
+                trdReadConfig = new Thread(doReadConfig);
+                trdReadConfig.IsBackground = true;
+                trdReadConfig.Start();
+            }
 
         }
 

@@ -14,7 +14,7 @@ namespace KTNetworkWatchdog
         /// <returns>授权码，密码错误时为空</returns>
         public static string doGetPassportWeb(string account, string q_password)
         {
-            string soapXml = "<soap:Envelope xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><GetPassport xmlns=\"http://public.isp.example/public\"><Account>" + account + "</Account> <Password>" + q_password + "</Password> <Flag>true</Flag> <Errmessage>string</Errmessage><URL></URL></GetPassport></soap:Body></soap:Envelope>";
+            string soapXml = "<soap:Envelope xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><GetPassport xmlns=\"http://public.isp.example/public\"><Account>" + System.Security.SecurityElement.Escape(account) + "</Account> <Password>" + System.Security.SecurityElement.Escape(q_password) + "</Password> <Flag>true</Flag> <Errmessage>string</Errmessage><URL></URL></GetPassport></soap:Body></soap:Envelope>";
             string soap = GetCode.SoapCallWebService(GBC.service_url, "http://public.isp.example/public/GetPassport", soapXml);
             return XML.doAnaKTSoapInfo(soap, "GetPassportResponse", "GetPassportResult");
         }
@@ -24,7 +24,7 @@ namespace KTNetworkWatchdog
         /// </summary>
         public static string doGetUserInfoWeb()
         {
-            string soapXml = "<soap:Envelope xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><GetUserInfo xmlns=\"http://public.isp.example/public\"><Account>" + GBC.account + "</Account> <AuthCode>" + GBC.authcode + "</AuthCode> <Flag>true</Flag> <Errmessage>string</Errmessage></GetUserInfo></soap:Body></soap:Envelope>";
+            string soapXml = "<soap:Envelope xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><GetUserInfo xmlns=\"http://public.isp.example/public\"><Account>" + System.Security.SecurityElement.Escape(GBC.account) + "</Account> <AuthCode>" + GBC.authcode + "</AuthCode> <Flag>true</Flag> <Errmessage>string</Errmessage></GetUserInfo></soap:Body></soap:Envelope>";
             return GetCode.SoapCallWebService(GBC.service_url, "http://public.isp.example/public/GetUserInfo", soapXml);
         }
 

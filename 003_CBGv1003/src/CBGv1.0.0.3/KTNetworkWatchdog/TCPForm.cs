@@ -341,6 +341,7 @@ namespace KTNetworkWatchdog
 
         void doGetTCP()
         {
+            if (Connection != null && Connection.IsAlive) return;//上一次刷新还在填表
             string strOSVersion;
             try
             {

@@ -362,6 +362,7 @@ namespace KTNetworkWatchdog
 
         void doGetUDP()
         {
+            if (Connection != null && Connection.IsAlive) return;//上一次刷新还在填表
             string strOSVersion;
             try
             {

@@ -7,7 +7,7 @@
 # Usage: stubs/start.sh [PROGRAM.exe [ARGS...]]   (default: KTNetworkWatchdog.exe)
 here=$(cd "$(dirname "$0")" && pwd)
 root=$(dirname "$here")
-bin=$root/003_CBGv1003/bin/Debug/net48
+bin=$root/KTNetworkWatchdog/bin/Debug/net48
 program=${1:-$bin/KTNetworkWatchdog.exe}
 [ -f "$bin/KTNetworkWatchdog.exe" ] && [ -f "$program" ] || dotnet build "$root/KTNetworkWatchdog.slnx" || exit 1
 for h in go.softsite.example client.softsite.example tools.sampletools.example sms.api.bz blog.author.example; do

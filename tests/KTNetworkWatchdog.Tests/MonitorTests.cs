@@ -24,7 +24,7 @@ namespace KTNetworkWatchdog.Tests
         string WriteConfig(string account, string q_password, string create_at)
         {
             string path = Path.Combine(Application.StartupPath, "Config.xml");
-            File.Copy(Path.Combine(StandIn.RepoDir, "003_CBGv1003/src/CBGv1.0.0.3/KTNetworkWatchdog/Config.xml"), path, true);
+            File.Copy(Path.Combine(StandIn.RepoDir, "KTNetworkWatchdog/Config.xml"), path, true);
             XML.doUpdateXML(path, "service_url", stand.Url + "/public/pub.asmx");
             XML.doUpdateXML(path, "account", account);
             XML.doUpdateXML(path, "q_password", q_password);

@@ -48,7 +48,7 @@ namespace KTNetworkWatchdog.Tests
         {
             string dir = StandIn.TempDir();
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SoftUpdate.exe"), Path.Combine(dir, "SoftUpdate.exe"));
-            File.Copy(Path.Combine(StandIn.RepoDir, "003_CBGv1003/src/CBGv1.0.0.3/KTNetworkWatchdog/Config.xml"), Path.Combine(dir, "Config.xml"));
+            File.Copy(Path.Combine(StandIn.RepoDir, "KTNetworkWatchdog/Config.xml"), Path.Combine(dir, "Config.xml"));
             string program = Path.Combine(dir, "KTNetworkWatchdog.exe");
             File.WriteAllText(program, "#!/bin/sh\n# old version\n");
             Process.Start("chmod", "+x " + program).WaitForExit();
@@ -70,7 +70,7 @@ namespace KTNetworkWatchdog.Tests
             Environment.SetEnvironmentVariable("IEXPLORE_LOG", log);
             Environment.SetEnvironmentVariable("PATH", Path.Combine(StandIn.RepoDir, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
             string config = Path.Combine(Application.StartupPath, "Config.xml");
-            File.Copy(Path.Combine(StandIn.RepoDir, "003_CBGv1003/src/CBGv1.0.0.3/KTNetworkWatchdog/Config.xml"), config, true);
+            File.Copy(Path.Combine(StandIn.RepoDir, "KTNetworkWatchdog/Config.xml"), config, true);
             string program = Path.Combine(Application.StartupPath, "KTNetworkWatchdog.exe");
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "KTNetworkWatchdog.exe"), program, true);
             byte[] old = File.ReadAllBytes(program);

@@ -10,7 +10,7 @@ namespace Braravel.Web
         {
             try
             {
-                return GetCode.GetHtmlCode("http://tools.sampletools.example/domains/GetAutoPostWhoIs.aspx?domain=" + Domain + "", "utf-8");
+                return GetCode.GetHtmlCode("http://tools.sampletools.example/domains/GetAutoPostWhoIs.aspx?domain=" + Domain, "utf-8");
             }
             catch
             {

@@ -13,19 +13,19 @@ namespace Braravel.Web
         {
             try
             {
-                System.Net.IPAddress V_Temp = System.Net.IPAddress.Parse(stringIP);
-                string PostURL = "http://tools.sampletools.example/IP/AutoQuery.aspx?IP=" + V_Temp + "";
+                System.Net.IPAddress ipAddress = System.Net.IPAddress.Parse(stringIP);
+                string PostURL = "http://tools.sampletools.example/IP/AutoQuery.aspx?IP=" + ipAddress;
                 System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(PostURL);
                 System.Net.WebResponse resp = req.GetResponse();
                 System.IO.Stream os = resp.GetResponseStream();
                 System.IO.StreamReader sr = new System.IO.StreamReader(os);
-                string RetVal = sr.ReadToEnd().ToString();
+                string RetVal = sr.ReadToEnd();
                 resp.Close();
                 req.Abort();
                 string SubStr = System.Text.RegularExpressions.Regex.Match(RetVal, @"<span id=\""Label1\"">.*</span>", System.Text.RegularExpressions.RegexOptions.Singleline).ToString();
-                string V_Temp1 = System.Text.RegularExpressions.Regex.Replace(SubStr, "<span id=\"Label1\">", "");
-                string V_Temp2 = System.Text.RegularExpressions.Regex.Replace(V_Temp1, "</span>", "");
-                return V_Temp2.Trim();
+                string withoutOpenTag = System.Text.RegularExpressions.Regex.Replace(SubStr, "<span id=\"Label1\">", "");
+                string ipLocation = System.Text.RegularExpressions.Regex.Replace(withoutOpenTag, "</span>", "");
+                return ipLocation.Trim();
             }
             catch (System.Exception E)
             {
@@ -46,7 +46,7 @@ namespace Braravel.Web
                 System.Net.WebResponse resp = req.GetResponse();
                 System.IO.Stream os = resp.GetResponseStream();
                 System.IO.StreamReader sr = new System.IO.StreamReader(os);
-                string RetVal = sr.ReadToEnd().ToString();
+                string RetVal = sr.ReadToEnd();
                 resp.Close();
                 req.Abort();
                 string IP = System.Text.RegularExpressions.Regex.Match(RetVal, @"(\d+)\.(\d+)\.(\d+)\.(\d+)", System.Text.RegularExpressions.RegexOptions.Singleline).ToString().Trim();

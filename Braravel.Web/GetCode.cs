@@ -17,7 +17,7 @@ namespace Braravel.Web
         {
             if (!url.StartsWith("http://") && !url.StartsWith("https://"))
             {
-                url = "http://" + url + "";
+                url = "http://" + url;
             }
             System.Net.WebClient webClient = new System.Net.WebClient();
             webClient.Credentials = System.Net.CredentialCache.DefaultCredentials;
@@ -26,15 +26,15 @@ namespace Braravel.Web
             pageHtml = System.Text.Encoding.Default.GetString(pageData);
             //通过网页头部获取编码
             System.Text.RegularExpressions.Match meta = System.Text.RegularExpressions.Regex.Match(pageHtml, "<meta([^<]*)charset=\"?([^<\"]*)\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
-            string c = meta.Groups[2].Value;
-            if (c == null || c == "")
+            string metaCharSet = meta.Groups[2].Value;
+            if (metaCharSet == null || metaCharSet == "")
             {
-                c = "utf-8";
+                metaCharSet = "utf-8";
             }
             //如果没有文件编码，则使用页面编码
             if (charSet == null || charSet == "")
             {
-                charSet = c;
+                charSet = metaCharSet;
             }
             try
             {
@@ -102,9 +102,8 @@ namespace Braravel.Web
             {
                 System.Net.WebClient WebClientObj = new System.Net.WebClient();
                 byte[] urlbyte = WebClientObj.DownloadData(URL);
-                string _Temp = System.Text.Encoding.Default.GetString(urlbyte);
-                _Temp = System.Text.Encoding.UTF8.GetString(urlbyte);
-                if (!((_Temp.Length > 120) && (_Temp.ToLower().IndexOf("<a href") != -1)))
+                string pageText = System.Text.Encoding.UTF8.GetString(urlbyte);
+                if (!((pageText.Length > 120) && (pageText.ToLower().IndexOf("<a href") != -1)))
                 {
                     retVal = false;
                 }
@@ -145,7 +144,7 @@ namespace Braravel.Web
                 resp = req.GetResponse();
                 os = resp.GetResponseStream();
                 sr = new System.IO.StreamReader(os);
-                RetVal = sr.ReadToEnd().ToString();
+                RetVal = sr.ReadToEnd();
             }
             catch (System.Exception ex)
             {
@@ -239,7 +238,7 @@ namespace Braravel.Web
                 resp = req.GetResponse();
                 os = resp.GetResponseStream();
                 sr = new System.IO.StreamReader(os);
-                RetVal = sr.ReadToEnd().ToString();
+                RetVal = sr.ReadToEnd();
             }
             catch (System.Exception ex)
             {

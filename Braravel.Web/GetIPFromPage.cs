@@ -16,7 +16,7 @@ namespace Braravel.Web
                 System.Net.WebResponse resp = req.GetResponse();
                 System.IO.Stream os = resp.GetResponseStream();
                 System.IO.StreamReader sr = new System.IO.StreamReader(os);
-                string RetVal = sr.ReadToEnd().ToString();
+                string RetVal = sr.ReadToEnd();
                 resp.Close();
                 req.Abort();
                 string IP = System.Text.RegularExpressions.Regex.Match(RetVal, @"(\d+)\.(\d+)\.(\d+)\.(\d+)", System.Text.RegularExpressions.RegexOptions.Singleline).ToString().Trim();

@@ -18,7 +18,7 @@ namespace Braravel.Web
             try
             {
                 System.Text.Encoding encoding = System.Text.Encoding.GetEncoding("GBK");
-                string postData = "username=" + System.Web.HttpUtility.UrlEncode(Cellphone.Trim(), encoding) + "&password=" + System.Web.HttpUtility.UrlEncode(Pass.Trim(), encoding) + "&sendto=" + System.Web.HttpUtility.UrlEncode(ToNum.Trim(), encoding) + "&message=" + System.Web.HttpUtility.UrlEncode(Content.Trim(), encoding) + "";
+                string postData = "username=" + System.Web.HttpUtility.UrlEncode(Cellphone.Trim(), encoding) + "&password=" + System.Web.HttpUtility.UrlEncode(Pass.Trim(), encoding) + "&sendto=" + System.Web.HttpUtility.UrlEncode(ToNum.Trim(), encoding) + "&message=" + System.Web.HttpUtility.UrlEncode(Content.Trim(), encoding);
                 byte[] B = encoding.GetBytes(postData);
                 System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://sms.api.bz/fetion.php");
                 req.Method = "POST";
@@ -33,7 +33,7 @@ namespace Braravel.Web
                 using (System.IO.Stream os1 = resp.GetResponseStream())
                 using (System.IO.StreamReader sr = new System.IO.StreamReader(os1))
                 {
-                    RetVal = sr.ReadToEnd().ToString();
+                    RetVal = sr.ReadToEnd();
                 }
             }
             catch (System.Exception E)

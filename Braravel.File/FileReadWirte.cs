@@ -36,7 +36,6 @@ namespace Braravel.File
             }
         }
 
-
         public static System.IO.FileStream readFilestream(string fileName)
         {
             if (!System.IO.File.Exists(fileName))
@@ -47,23 +46,14 @@ namespace Braravel.File
             System.IO.FileStream fstream = null;
             try
             {
-                try
-                {
-                    fstream = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                }
-                catch
-                {
-                }
+                fstream = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             }
-            finally
+            catch
             {
-               
             }
 
             return fstream;
         }
-
-
 
         public static bool writeFile(byte[] pReadByte, string fileName)
         {
@@ -87,20 +77,9 @@ namespace Braravel.File
             return true;
         }
 
-
-
-
-
         #region CSV文件
         public class CSVRead
         {
-
-
-
-
-
-
-
 
             public class CSVReader
             {
@@ -163,7 +142,6 @@ namespace Braravel.File
                     while (SentinelPos < data.Length)
                         result.Add(ParseCSVField(ref data, ref SentinelPos));
                 }
-
 
                 /// <summary>
                 /// 解析一个字段
@@ -237,10 +215,6 @@ namespace Braravel.File
                     return -1;
                 }
 
-
-
-
-
             }
             /// <summary>
             /// 专门为海达文件格式写是偷懒了
@@ -278,12 +252,7 @@ namespace Braravel.File
                     catch
                     {
                     }
-                    finally
-                    {
-
-                    }
                 }
-
 
                 /// <summary>
                 /// 得到一行数据
@@ -318,8 +287,6 @@ namespace Braravel.File
                     while (SentinelPos < data.Length)
                         result.Add(ParseCSVField(ref data, ref SentinelPos));
                 }
-
-
 
                 private String ParseCSVField(ref String data, ref int StartSeperatorPos)
                 {
@@ -386,18 +353,9 @@ namespace Braravel.File
                 }
             }
 
-
-
-
-
-
         }
 
-
         #endregion
-
-
-
 
     }
 }

@@ -192,11 +192,11 @@ namespace KTNetworkWatchdog
         /// <summary>
         /// 通过执行netstat命令行获取当前系统网络连接结果
         /// </summary>
-        public ArrayList GetNetstart_ano_tcp()
+        public ArrayList GetNetstat_ano_tcp()
         {
             ArrayList arlTCP;
             string strCMD;
-            string[] strNetStart;
+            string[] strNetstat;
             string strCon;
             int i, j, iRowCount;
             string strTrim;
@@ -204,16 +204,16 @@ namespace KTNetworkWatchdog
             {
                 arlTCP = new ArrayList();
                 strCMD = ProcessOperation.RunCmd("netstat -ano -p tcp");
-                strNetStart = strCMD.Split('\n');
+                strNetstat = strCMD.Split('\n');
                 i = 4;
-                while (i < strNetStart.Length)
+                while (i < strNetstat.Length)
                 {
                     strTrim = "";
                     strCon = "";
                     iRowCount = 0;
-                    for (j = 0; j < strNetStart[i].Length; j++)
+                    for (j = 0; j < strNetstat[i].Length; j++)
                     {
-                        if (strNetStart[i][j] == ' ')
+                        if (strNetstat[i][j] == ' ')
                         {
                             if (strTrim != "")
                             {
@@ -224,7 +224,7 @@ namespace KTNetworkWatchdog
                         }
                         else
                         {
-                            strTrim = strTrim + strNetStart[i][j];
+                            strTrim = strTrim + strNetstat[i][j];
                         }
                     }
                     strCon = strCon + strTrim;
@@ -288,25 +288,24 @@ namespace KTNetworkWatchdog
             ArrayList arlTCP;
             string strCon, strPName;
             string[] strSRC;
-            int i = 1;
             Process ps;
             try
             {
                 listView1.Items.Clear();
                 progressBar1.Value = 0;
-                arlTCP = GetNetstart_ano_tcp();
+                arlTCP = GetNetstat_ano_tcp();
                 progressBar1.Step = 1;
                 progressBar1.Maximum = arlTCP.Count;
-                foreach (String aa in arlTCP)
+                foreach (String strRow in arlTCP)
                 {
-                    strSRC = aa.Split('\n');
+                    strSRC = strRow.Split('\n');
                     strCon = strSRC[0];
                     if (strCon == "TCP") //这行是获取TCP连接相关数据
                     {
                         progressBar1.PerformStep();
                         try
                         {
-                            ps = Process.GetProcessById((int.Parse(strSRC[4])));
+                            ps = Process.GetProcessById(int.Parse(strSRC[4]));
                             strPName = ps.ProcessName;
                         }
                         catch
@@ -322,7 +321,6 @@ namespace KTNetworkWatchdog
                             GetAutoPostIPADD.GetIPADD(strSRC[2].Substring(0, strSRC[2].LastIndexOf(':')).Trim('[', ']')), 
                             strSRC[3] 
                         }));
-                        i++;
                     }
                 }
             }
@@ -381,7 +379,7 @@ namespace KTNetworkWatchdog
             {
                 if (listView1.Items[i].Selected) //获取选中行的PID
                 {
-                    strPid = listView1.Items[i].SubItems[1].Text.ToString().Trim();
+                    strPid = listView1.Items[i].SubItems[1].Text.Trim();
                     GBC.SelectedPID = strPid;
                 }
             }

@@ -193,11 +193,11 @@ namespace KTNetworkWatchdog
         /// <summary>
         /// 通过执行netstat命令行获取当前系统网络连接结果
         /// </summary>
-        public ArrayList GetNetstart_ano_udp()
+        public ArrayList GetNetstat_ano_udp()
         {
             ArrayList arlUDP;
             string strCMD;
-            string[] strNetStart;
+            string[] strNetstat;
             string strCon;
             int i, j, iRowCount;
             string strTrim;
@@ -205,16 +205,16 @@ namespace KTNetworkWatchdog
             {
                 arlUDP = new ArrayList();
                 strCMD = ProcessOperation.RunCmd("netstat -ano -p udp");
-                strNetStart = strCMD.Split('\n');
+                strNetstat = strCMD.Split('\n');
                 i = 4;
-                while (i < strNetStart.Length)
+                while (i < strNetstat.Length)
                 {
                     strTrim = "";
                     strCon = "";
                     iRowCount = 0;
-                    for (j = 0; j < strNetStart[i].Length; j++)
+                    for (j = 0; j < strNetstat[i].Length; j++)
                     {
-                        if (strNetStart[i][j] == ' ')
+                        if (strNetstat[i][j] == ' ')
                         {
                             if (strTrim != "")
                             {
@@ -225,7 +225,7 @@ namespace KTNetworkWatchdog
                         }
                         else
                         {
-                            strTrim = strTrim + strNetStart[i][j];
+                            strTrim = strTrim + strNetstat[i][j];
                         }
                     }
                     strCon = strCon + strTrim;
@@ -297,18 +297,17 @@ namespace KTNetworkWatchdog
             string strCon, strPName;
             string[] strSRC;
             int c;
-            int i = 1;
             int m = 1;
             Process ps;
             try
             {
                 listView1.Items.Clear();
                 progressBar1.Value = 0;
-                arlUDP = GetNetstart_ano_udp();
+                arlUDP = GetNetstat_ano_udp();
                 progressBar1.Step = 1;
-                foreach (String aa in arlUDP)
+                foreach (String strRow in arlUDP)
                 {
-                    strSRC = aa.Split('\n');
+                    strSRC = strRow.Split('\n');
                     strCon = strSRC[0];
                     if (strCon == "TCP") //统计TCP的连接数
                     {
@@ -316,9 +315,9 @@ namespace KTNetworkWatchdog
                     }
                 }
                 c = arlUDP.Count - m + 1;
-                foreach (String aa in arlUDP)
+                foreach (String strRow in arlUDP)
                 {
-                    strSRC = aa.Split('\n');
+                    strSRC = strRow.Split('\n');
                     strCon = strSRC[0];
                     if (strCon == "UDP") //这行是获取UDP连接相关数据
                     {
@@ -327,7 +326,7 @@ namespace KTNetworkWatchdog
                         strPName = null;
                         try
                         {
-                            ps = Process.GetProcessById((int.Parse(strSRC[4])));
+                            ps = Process.GetProcessById(int.Parse(strSRC[4]));
                             strPName = ps.ProcessName;
                         }
                         catch
@@ -343,7 +342,6 @@ namespace KTNetworkWatchdog
                             "--", 
                             "--" 
                         }));
-                        i++;
                     }
                 }
             }
@@ -402,7 +400,7 @@ namespace KTNetworkWatchdog
             {
                 if (listView1.Items[i].Selected) //获取选中行的PID
                 {
-                    strPid = listView1.Items[i].SubItems[1].Text.ToString().Trim();
+                    strPid = listView1.Items[i].SubItems[1].Text.Trim();
                     GBC.SelectedPID = strPid;
                 }
             }

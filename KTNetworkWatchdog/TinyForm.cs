@@ -21,7 +21,7 @@ namespace KTNetworkWatchdog
 
         private Thread trdReadConfig;
         private Thread trdGetUserFlu;
-        private Thread trdCalcUserPercenteage;
+        private Thread trdCalcUserPercentage;
         private Thread trdUpdateQPass;
         private Thread trdGetUserInfo;
         private Thread trdCheckServer;
@@ -88,14 +88,14 @@ namespace KTNetworkWatchdog
 
 
             #region 检测配置文件
-            bool fileExits = File.Exists(configPath);
-            if (fileExits)
+            bool fileExists = File.Exists(configPath);
+            if (fileExists)
             {
                 #region 更新配置文件exe名
                 try
                 {
-                    Process curentProcess = Process.GetCurrentProcess();
-                    GBC.exename = curentProcess.ProcessName;
+                    Process currentProcess = Process.GetCurrentProcess();
+                    GBC.exename = currentProcess.ProcessName;
 
                     XML.doUpdateXML(GBC.configXML, "soft_name", this.Text.Trim());//软件名
                     XML.doUpdateXML(GBC.configXML, "app_version", GBC.InnerVersion);//程序版本
@@ -343,9 +343,9 @@ namespace KTNetworkWatchdog
 
             //计算流量使用百分比
             Thread.Sleep(200);
-            trdCalcUserPercenteage = new Thread(doCalcUserPercentage);
-            trdCalcUserPercenteage.IsBackground = true;
-            trdCalcUserPercenteage.Start();
+            trdCalcUserPercentage = new Thread(doCalcUserPercentage);
+            trdCalcUserPercentage.IsBackground = true;
+            trdCalcUserPercentage.Start();
         }
 
         private void doCalcUserPercentage()
@@ -374,7 +374,7 @@ namespace KTNetworkWatchdog
                     this.lblUserAccount.ForeColor = Color.Red;
                 }
                 this.lblUserAccount.Text = GBC.account;
-                this.lblShowTotalFlu.Text = "| " + Calc.ComputeBytes(GBC.user_flu).ToString() + " / " + Calc.ComputeBytes(GBC.user_max_flu).ToString();
+                this.lblShowTotalFlu.Text = "| " + Calc.ComputeBytes(GBC.user_flu) + " / " + Calc.ComputeBytes(GBC.user_max_flu);
 
                 Thread.Sleep(100);
 
@@ -408,7 +408,7 @@ namespace KTNetworkWatchdog
             int httpCode = 0;
             try
             {
-                httpCode = int.Parse(GetCode.GetHttpStatueCode(GBC.service_url,"CodeNum").ToString());
+                httpCode = int.Parse(GetCode.GetHttpStatueCode(GBC.service_url,"CodeNum"));
                 Thread.Sleep(500);
 
             }
@@ -585,7 +585,7 @@ namespace KTNetworkWatchdog
         {
             try
             {
-                Process ps = Process.Start(Path.Combine(Application.StartupPath, "SoftUpdate.exe"));
+                Process.Start(Path.Combine(Application.StartupPath, "SoftUpdate.exe"));
             }
             catch
             {

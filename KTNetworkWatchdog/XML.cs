@@ -12,15 +12,15 @@ namespace KTNetworkWatchdog
             doc.XmlResolver = null;
             doc.LoadXml(XML);
             XmlNodeList nodelist = doc.SelectNodes("gisbase");
-            foreach (XmlNode ns in nodelist)
+            foreach (XmlNode root in nodelist)
             {
-                foreach (XmlNode n in ns)
+                foreach (XmlNode config in root)
                 {
-                    foreach (XmlNode ms in n)
+                    foreach (XmlNode node in config)
                     {
-                        if (ms.Name == ReturnWhat.Trim().ToLower())
+                        if (node.Name == ReturnWhat.Trim().ToLower())
                         {
-                            strBack = ms.InnerText.Trim();
+                            strBack = node.InnerText.Trim();
                         }
                     }
                 }
@@ -30,30 +30,30 @@ namespace KTNetworkWatchdog
 
         public static bool doUpdateXML(string XMLPath, string sNode, string InnerText)
         {
-            bool isSussec = false;
+            bool isSuccess = false;
             if (System.IO.File.Exists(XMLPath))
             {
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
                 doc.Load(XMLPath);
-                XmlNodeList nl = doc.SelectNodes("gisbase");
-                foreach (XmlNode ns in nl)
+                XmlNodeList nodelist = doc.SelectNodes("gisbase");
+                foreach (XmlNode root in nodelist)
                 {
-                    foreach (XmlNode n in ns)
+                    foreach (XmlNode config in root)
                     {
-                        foreach (XmlNode ms in n)
+                        foreach (XmlNode node in config)
                         {
-                            if (ms.Name.ToLower() == sNode.ToLower())
+                            if (node.Name.ToLower() == sNode.ToLower())
                             {
-                                ms.InnerText = InnerText;
+                                node.InnerText = InnerText;
                             }
                         }
                     }
                 }
                 doc.Save(XMLPath);
-                isSussec = true;
+                isSuccess = true;
             }
-            return isSussec;
+            return isSuccess;
         }
 
         public static string doAnaKTSoapInfo(string XMLIN, string NodeName, string ElementName)
@@ -66,7 +66,7 @@ namespace KTNetworkWatchdog
             try
             {
                 xmldoc.LoadXml(XMLIN);
-                strOUT = xmldoc.DocumentElement["soap:Body"]["" + NodeName + ""]["" + ElementName + ""].InnerText.Trim();
+                strOUT = xmldoc.DocumentElement["soap:Body"][NodeName][ElementName].InnerText.Trim();
             }
             catch
             {
@@ -82,13 +82,13 @@ namespace KTNetworkWatchdog
             try
             {
                 xmldoc.LoadXml(XMLIN);
-                strOUT = xmldoc.DocumentElement["soap:Body"]["" + NodeName + ""]["" + ElementName + ""].InnerXml.ToString().Trim();
+                strOUT = xmldoc.DocumentElement["soap:Body"][NodeName][ElementName].InnerXml.Trim();
                 strOUT = strOUT.Replace("<int xmlns=\"http://public.isp.example/public\">", "");
                 strOUT = strOUT.Replace("</int>", ",");
                 try
                 {
                     strArr = strOUT.Split(',');
-                    strOUT = strArr[ReturnIndex].ToString().Trim();
+                    strOUT = strArr[ReturnIndex].Trim();
                 }
                 catch
                 {

@@ -17,7 +17,7 @@ namespace SoftUpdate
         {
             if (!url.StartsWith("http://") && !url.StartsWith("https://"))
             {
-                url = "http://" + url + "";
+                url = "http://" + url;
             }
 
             WebClient wc = new WebClient();

@@ -15,7 +15,7 @@ namespace SoftUpdate
 
         public static string doGetReturnXML(string XMLPath, string ReturnWhat)
         {
-            String returnWhat = string.Empty;
+            String returnValue = string.Empty;
 
             // 生成XmlDocument对象
             XmlDocument xmlDoc = new XmlDocument();
@@ -28,22 +28,22 @@ namespace SoftUpdate
             XmlNodeList nodeList = xmlDoc.SelectNodes("gisbase");
 
             // 遍历所有子节点
-            foreach (XmlNode xn in nodeList)
+            foreach (XmlNode root in nodeList)
             {
-                foreach (XmlNode cld in xn)
+                foreach (XmlNode config in root)
                 {
-                    foreach (XmlNode cone in cld)
+                    foreach (XmlNode node in config)
                     {
-                        if (cone.Name == ReturnWhat.Trim().ToLower())
+                        if (node.Name == ReturnWhat.Trim().ToLower())
                         {
-                            returnWhat = cone.InnerText.Trim();
+                            returnValue = node.InnerText.Trim();
                         }
                     }
                 }
             }
 
             //返回文档值
-            return returnWhat;
+            return returnValue;
         }
 
         /// <summary>
@@ -67,15 +67,15 @@ namespace SoftUpdate
                 XmlNodeList nodeList = xmlDoc.SelectNodes("gisbase");
 
                 // 遍历所有子节点
-                foreach (XmlNode xn in nodeList)
+                foreach (XmlNode root in nodeList)
                 {
-                    foreach (XmlNode cld in xn)
+                    foreach (XmlNode config in root)
                     {
-                        foreach (XmlNode cone in cld)
+                        foreach (XmlNode node in config)
                         {
-                            if (cone.Name.ToLower() == sNode.ToLower())
+                            if (node.Name.ToLower() == sNode.ToLower())
                             {
-                                cone.InnerText = InnerText;
+                                node.InnerText = InnerText;
                             }
                         }
                     }

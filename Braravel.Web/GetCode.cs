@@ -146,10 +146,6 @@ namespace Braravel.Web
                 sr = new System.IO.StreamReader(os);
                 RetVal = sr.ReadToEnd();
             }
-            catch (System.Exception ex)
-            {
-                RetVal = ex.Message;
-            }
             finally
             {
                 if (sr != null) sr.Close();
@@ -239,10 +235,6 @@ namespace Braravel.Web
                 os = resp.GetResponseStream();
                 sr = new System.IO.StreamReader(os);
                 RetVal = sr.ReadToEnd();
-            }
-            catch (System.Exception ex)
-            {
-                RetVal = ex.Message;
             }
             finally
             {

@@ -13,18 +13,20 @@ namespace Braravel.Web
             {
                 string PostURL = "http://tools.sampletools.example/IP/GetIP.aspx";
                 System.Net.HttpWebRequest req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(PostURL);
-                System.Net.WebResponse resp = req.GetResponse();
-                System.IO.Stream os = resp.GetResponseStream();
-                System.IO.StreamReader sr = new System.IO.StreamReader(os);
-                string RetVal = sr.ReadToEnd();
-                resp.Close();
+                string RetVal;
+                using (System.Net.WebResponse resp = req.GetResponse())
+                {
+                    System.IO.Stream os = resp.GetResponseStream();
+                    System.IO.StreamReader sr = new System.IO.StreamReader(os);
+                    RetVal = sr.ReadToEnd();
+                }
                 req.Abort();
                 string IP = System.Text.RegularExpressions.Regex.Match(RetVal, @"(\d+)\.(\d+)\.(\d+)\.(\d+)", System.Text.RegularExpressions.RegexOptions.Singleline).ToString().Trim();
                 return IP;
             }
-            catch (System.Exception E)
+            catch
             {
-                return E.Message;
+                return "N/A";
             }
         }
     }

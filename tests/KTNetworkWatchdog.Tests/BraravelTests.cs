@@ -91,14 +91,14 @@ namespace KTNetworkWatchdog.Tests
         }
 
         [Fact]
-        public void POST_and_SOAP_answer_the_servers_text_or_the_error_text()
+        public void POST_and_SOAP_answer_the_servers_text_and_throw_on_an_error_status()
         {
             Assert.Equal("POST a=1&b=流量", GetCode.POSTMethodData(stand.Url + "/echo", "a=1&b=流量"));
-            Assert.Contains("404", GetCode.POSTMethodData(stand.Url + "/missing", "a=1"));
+            Assert.Throws<WebException>(() => GetCode.POSTMethodData(stand.Url + "/missing", "a=1"));
             string soap = "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><GetPassport xmlns=\"http://public.isp.example/public\"><Account>13800000002</Account><Password>654321</Password></GetPassport></soap:Body></soap:Envelope>";
             string answer = GetCode.SoapCallWebService(stand.Url + "/public/pub.asmx", "http://public.isp.example/public/GetPassport", soap);
             Assert.Matches("<GetPassportResult>[0-9A-F]{16}</GetPassportResult>", answer);
-            Assert.Contains("(500)", GetCode.SoapCallWebService(stand.Url + "/public/pub.asmx", "x", "not xml"));
+            Assert.Throws<WebException>(() => GetCode.SoapCallWebService(stand.Url + "/public/pub.asmx", "x", "not xml"));
             Assert.Contains("<查询流量Response", GetCode.SoapCallWebService(stand.Url + "/public/pub.asmx", "x", soap.Replace("GetPassport", "查询流量")));
         }
 
@@ -110,6 +110,8 @@ namespace KTNetworkWatchdog.Tests
             Assert.Equal("127.0.0.1", GetAutoPostIPADD.GetIPInfoFromQQ(""));
             Assert.Equal("贵州省 联通", GetAutoPostIPADD.GetIPADD("58.16.1.2"));
             Assert.Contains("Creation Date: 2009-07-15", DomainsOperation.GetAutoPostDomainWhois("sampletools.example"));
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1"); // the tools site does not answer
+            Assert.Equal(new[] { "N/A", "N/A", "N/A" }, new[] { GetIPFromPage.GetPageIP(), GetAutoPostIPADD.GetIPInfoFromQQ(""), GetAutoPostIPADD.GetIPADD("58.16.1.2") });
         }
 
         [Fact]

@@ -246,6 +246,7 @@ namespace KTNetworkWatchdog
         #region Label赋值
         void doFillLabel()
         {
+            int maxFlu, usedFlu;
             try
             {
 
@@ -258,7 +259,7 @@ namespace KTNetworkWatchdog
                 lblOnIP.Text = "在线IP："+GBC.user_online_ip;
                 lblPerMB.Text = "超限：" + GBC.user_price_permb + " 元/MB";
                 lblRealName.Text = "姓名：" + GBC.user_realname;
-                lblRemainFlu.Text = "剩余流量：" + (int.Parse(GBC.user_max_flu) - int.Parse(GBC.user_flu)).ToString() + " MB";
+                lblRemainFlu.Text = "剩余流量：" + (int.TryParse(GBC.user_max_flu, out maxFlu) && int.TryParse(GBC.user_flu, out usedFlu) ? (maxFlu - usedFlu).ToString() + " MB" : "N/A");
                 lblUpFlu.Text = "上行流量：" + GBC.user_upflu + " MB";
                 lblUsedFlu.Text = "已用流量：" + GBC.user_flu + " MB";
                 if (GBC.user_status == "true")

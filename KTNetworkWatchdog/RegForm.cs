@@ -142,7 +142,11 @@ namespace KTNetworkWatchdog
             {
                 code = SoapAction.doGetPassportWeb(account, q_password);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("无法连接到示例宽带远程服务器，请检查网络连接！\n" + ex.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             if (code == null || code == "")
             {
                 MessageBox.Show("帐号或查询密码错误，无法获取授权码！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -97,6 +97,7 @@ namespace KTNetworkWatchdog
             doAddRow("内存占用", delegate { return (ps.WorkingSet64 / 1024).ToString() + " KB"; });
             doAddRow("线程数", delegate { return ps.Threads.Count.ToString(); });
             doAddRow("启动时间", delegate { return ps.StartTime.ToString("yyyy-MM-dd HH:mm:ss"); });
+            ps.Dispose();
         }
 
         void doAddRow(string name, Func<string> value)

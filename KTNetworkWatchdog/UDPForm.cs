@@ -260,6 +260,7 @@ namespace KTNetworkWatchdog
             try
             {
                 listView1.Items.Clear();
+                progressBar1.Value = 0;
                 gts = new GetTCPUDPStates();
                 gts.GetExUdpConnexions();
                 //进度条相关属性设置
@@ -281,7 +282,7 @@ namespace KTNetworkWatchdog
             }
             catch
             {
-                Connection.Abort();
+                MessageBox.Show("程序出现运行错误，请向开发者反馈相关信息\t", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 this.Close();
             }
             progressBar1.Visible = false;
@@ -328,6 +329,7 @@ namespace KTNetworkWatchdog
                         {
                             ps = Process.GetProcessById(int.Parse(strSRC[4]));
                             strPName = ps.ProcessName;
+                            ps.Dispose();
                         }
                         catch
                         {
@@ -347,7 +349,7 @@ namespace KTNetworkWatchdog
             }
             catch
             {
-                Connection.Abort();
+                MessageBox.Show("程序出现运行错误，请向开发者反馈相关信息\t", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 this.Close();
             }
             progressBar1.Visible = false;

@@ -92,6 +92,7 @@ namespace KTNetworkWatchdog
                 }
                 catch
                 {
+                    strOUT = null;
                 }
             }
             catch

@@ -83,6 +83,23 @@ namespace KTNetworkWatchdog.Tests
         }
 
         [Fact]
+        public void A_table_whose_netstat_cannot_run_says_so_and_closes()
+        {
+            string dir = StandIn.TempDir();
+            Environment.SetEnvironmentVariable("PATH", dir + ":/usr/bin:/bin"); // no other cmd.exe
+            var messages = StandIn.AnswerMessageBoxes(DialogResult.OK);
+            foreach (Form form in new Form[] { new UDPForm(), new TCPForm() })
+            {
+                // answers ver as Windows 7 once, then is gone when netstat is asked for
+                File.WriteAllText(Path.Combine(dir, "cmd.exe"), "#!/bin/sh\necho \"Microsoft Windows [版本 6.1.7601]\"\nrm \"$0\"\n");
+                Process.Start("chmod", "+x " + Path.Combine(dir, "cmd.exe")).WaitForExit();
+                form.Show();
+                StandIn.WaitFor(() => form.IsDisposed);
+            }
+            Assert.Equal(new[] { "程序出现运行错误，请向开发者反馈相关信息\t", "程序出现运行错误，请向开发者反馈相关信息\t" }, messages);
+        }
+
+        [Fact]
         public void ShowProcess_of_a_process_that_has_exited_says_so()
         {
             Process p = Process.Start(new ProcessStartInfo("true") { UseShellExecute = false });

@@ -62,6 +62,8 @@ namespace KTNetworkWatchdog.Tests
             Assert.Equal(12800, StandIn.Field<ProgressBar>(form, "pgbShowUserPercentage").Value);
             Assert.Equal(Color.Black, StandIn.Field<Label>(form, "lblShowTotalPercent").ForeColor);
             Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), XML.doGetReturnXML(File.ReadAllText(GBC.configXML), "create_at"));
+            string twoValues = "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><R><V><int>1</int><int>2</int></V></R></soap:Body></soap:Envelope>";
+            Assert.Null(XML.doAnaKTSoapIntInfo(twoValues, "R", "V", 3)); // a value the answer does not hold
         }
 
         [Fact]
@@ -121,6 +123,12 @@ namespace KTNetworkWatchdog.Tests
             Assert.Equal("在线MAC：00E04C112233", StandIn.Field<Label>(detail, "lblMAC").Text);
             Assert.Equal("状态：正常开机", StandIn.Field<Label>(detail, "lblStatus").Text);
             Assert.Equal(form.Top + form.Height - 2, detail.Top);
+            GBC.user_flu = ""; // not read yet
+            GBC.user_status = "false";
+            DetailForm unread = new DetailForm();
+            unread.Show();
+            Assert.Equal("剩余流量：N/A", StandIn.Field<Label>(unread, "lblRemainFlu").Text);
+            Assert.Equal("状态：异常停机", StandIn.Field<Label>(unread, "lblStatus").Text);
         }
 
         [Fact]
@@ -137,6 +145,12 @@ namespace KTNetworkWatchdog.Tests
             StandIn.Field<Button>(reg, "btnOK").PerformClick();
             Assert.Contains("帐号或查询密码错误，无法获取授权码！", messages);
             Assert.Equal("", XML.doGetReturnXML(File.ReadAllText(config), "q_password"));
+            GBC.service_url = "http://127.0.0.1:1/public/pub.asmx"; // the service does not answer
+            StandIn.Field<TextBox>(reg, "txtQPassword").Text = "123456";
+            StandIn.Field<Button>(reg, "btnOK").PerformClick();
+            StandIn.WaitFor(() => messages.Count == 2);
+            Assert.StartsWith("无法连接到示例宽带远程服务器，请检查网络连接！", messages[1]);
+            GBC.service_url = stand.Url + "/public/pub.asmx";
 
             StandIn.Field<TextBox>(reg, "txtQPassword").Text = "123456";
             StandIn.Field<Button>(reg, "btnOK").PerformClick();

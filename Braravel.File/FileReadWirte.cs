@@ -27,7 +27,7 @@ namespace Braravel.File
             }
             catch
             {
-                return result;
+                return null;
             }
             finally
             {

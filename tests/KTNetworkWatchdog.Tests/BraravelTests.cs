@@ -38,6 +38,8 @@ namespace KTNetworkWatchdog.Tests
             using (FileStream fs = FileReadWirte.readFilestream(path)) Assert.Equal(data.Length, fs.Length);
             Assert.Null(FileReadWirte.readFilebyte(path + ".missing"));
             Assert.Null(FileReadWirte.readFilestream(path + ".missing"));
+            using (new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) // locked by another writer
+                Assert.Null(FileReadWirte.readFilebyte(path));
         }
 
         [Fact]

@@ -16,7 +16,7 @@ namespace Braravel.File
             }
 
             System.IO.FileStream fstream = null;
-            byte[] result = new byte[0];
+            byte[] result;
             try
             {
                 fstream = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
